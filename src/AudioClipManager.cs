@@ -21,7 +21,7 @@ public class AudioClipManager : MonoBehaviour {
 	public int selectedType = 0;
 	public List<string>	listTypes = new List<string>();
 	public List<AudioGroupMaster> groupMasterLists = new List<AudioGroupMaster>();
-	private string directorySeparator = "\\";
+	private string directorySeparator = Path.DirectorySeparatorChar.ToString();
 
     public event Action AudioClipManagerUpdate;
 

@@ -17,7 +17,7 @@ public class Menu : MonoBehaviour {
     {
         while (blur.iterations < 50)
         {
-            blur.iterations--;
+            blur.iterations++;
             yield return new WaitForFixedUpdate();
 
         }
