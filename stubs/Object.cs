@@ -295,6 +295,10 @@ namespace UnityEngine
             position += right * translation.x + upAxis * translation.y + forwardAxis * translation.z;
         }
 
+        public int childCount { get { return children.Count; } }
+
+        public Transform GetChild(int index) { return children[index]; }
+
         public Transform FindChild(string name)
         {
             return children.Find(t => t.name == name);
