@@ -75,7 +75,7 @@ namespace UnityEngine
 
         internal void Advance(float dt)
         {
-            if (!isPlaying) return;
+            if (!isPlaying || clip == null) return;
             time += dt;
             if (time < clip.length) return;
             if (loop && clip.length > 0) time %= clip.length;
