@@ -112,7 +112,9 @@ public class PlayerAudioSource : MonoBehaviour {
 		{
 			foreach(AudioSourceGroup group in groups)
 			{
-				if(!group.IsPlaying) group.Play();
+				if(group.IsPlaying) continue;
+				group.ActiveVolume = 0f;
+				group.Play();
 			}
 		}
 		StartFade(duration, volume, fromZero, true, false);

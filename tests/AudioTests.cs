@@ -205,6 +205,9 @@ public class AudioTests : SceneTest
 		Assert.False(sound.groups[0].source.isPlaying);
 		Assert.Equal(3f, sound.GetAverageLength(), 4);
 
+		sound.FadeUpAll(1f);
+		Run(0.5f);
+		Assert.Equal(0.5f, sound.groups[0].source.volume, 1);
 		sound.FadeDownAll(1f);
 		Run(0.5f);
 		Assert.Equal(0.3f, joined.source.volume, 1);
