@@ -81,7 +81,7 @@ public class AudioClipManager : MonoBehaviour {
 
 		if(tempType == null)
 		{
-			if(type == "Default".ToLower() || tempMaster.content.Count > 0)
+			if(tempMaster.content.Count > 0)
 			{
 				Debug.LogWarning("Type "+type+" does not exist in "+list+". Check the AudioClip Manager for information about existing types.");
 				tempType = tempMaster.types[0];
@@ -114,7 +114,7 @@ public class AudioClipManager : MonoBehaviour {
 
 		if(tempMaster == null)
 		{
-			if(list == "Default".ToLower())
+			if(list == "Default".ToLower() && groupMasterLists.Count > 0)
 			{
 				tempMaster = groupMasterLists[0];
 			}
@@ -142,7 +142,7 @@ public class AudioClipManager : MonoBehaviour {
 
 		if(tempType == null)
 		{
-			if(type == "Default".ToLower() || tempMaster.content.Count > 0)
+			if(tempMaster.content.Count > 0)
 			{
 				Debug.LogWarning("Type "+type+" does not exist in "+list+". Check the AudioClip Manager for information about existing types.");
 				tempType = tempMaster.types[0];
@@ -166,7 +166,7 @@ public class AudioClipManager : MonoBehaviour {
 
 		if(tempGroup == null)
 		{
-			if(type == "Default".ToLower() || tempType.groups.Count > 0)
+			if(tempType.groups.Count > 0)
 			{
 				Debug.LogWarning("The group "+group+" does not exist in the Type "+type+" in "+list+". Check the AudioClip Manager for information about existing groups.");
 				tempGroup = tempType.groups[0];

@@ -61,6 +61,7 @@ public class CameraController : MonoBehaviour
         Physics.Raycast(target.position, Vector3.right, out RightHit, 1000, 1 << 13);
 
         float length = LeftHit.distance + RightHit.distance;
+        factor = 1.0f;
 
         if (RightHit.distance / length > horizontalDeadZone)
         {

@@ -46,7 +46,7 @@ public class MakeSpiderWeb : MonoBehaviour
         Vector3 center = transform.position;  // center of circle
         Vector3 circle = new Vector3(0f,0f,0f);
 
-        int count = 1;
+        int count = 0;
 
         for (int i = 0; i < totWebPoints; i++ )
         {

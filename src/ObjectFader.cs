@@ -26,6 +26,7 @@ public class ObjectFader : MonoBehaviour {
 	#region MonoBehaviour methods
 
 	void OnEnable () {
+		triggered = false;
 		foreach (ObjectFade of in objectFades) {
 			if( !String.IsNullOrEmpty(of.customColorName) ){
 				Color c = of.fadeObject.renderer.material.GetColor(of.customColorName);
@@ -46,6 +47,7 @@ public class ObjectFader : MonoBehaviour {
 
 	void OnTriggerEnter (Collider collider) {
 		if(!triggered && collider.gameObject.CompareTag("Player")) {
+			triggered = true;
 			
 			foreach (ObjectFade of in objectFades) {
 

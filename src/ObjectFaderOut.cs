@@ -31,6 +31,7 @@ public class ObjectFaderOut : MonoBehaviour {
 
 	void OnTriggerEnter (Collider collider) {
 		if(!triggered && collider.gameObject.CompareTag("Player")) {
+			triggered = true;
 			
 			foreach (ObjectFadeOut of in objectFades) {
 

@@ -148,11 +148,11 @@ public class SpiderWeb : MonoBehaviour {
 		{
             audioStretch03.PlayAll ();
 			yield return null;
+		}
 
             audioAmb.FadeDownAll (4f, 0f, true, false);
         audioForestAmb.FadeUpAll (10f, 0f, false, true, false);
         audioBreakFree.PlayAll ();
-		}
 		
 		sj.spring = knockBackForce;
         

@@ -137,10 +137,14 @@ public class AudioTests : SceneTest
 		Assert.Null(clips.GetGroupMaster("Music"));
 		Assert.Empty(clips.GetTypeList("Music"));
 		Assert.Empty(clips.GetGroup("Music"));
+		Assert.Empty(clips.GetGroup("Default"));
 		clips.groupMasterLists.Add(Master("Music"));
 		Assert.Empty(clips.GetGroup("Music", "Forest"));
 		Assert.Empty(clips.GetTypeList("Music", "Forest"));
-		Assert.Equal(5, Log.Split("[Error]").Length - 1);
+		Assert.Empty(clips.GetTypeList("Music"));
+		clips.groupMasterLists[0].Add(Type("Default"));
+		Assert.Empty(clips.GetGroup("Music"));
+		Assert.Equal(8, Log.Split("[Error]").Length - 1);
 	}
 
 	[Fact]

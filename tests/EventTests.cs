@@ -32,6 +32,9 @@ public class EventTests : SceneTest
 		Run(0.9f);
 		Assert.Equal(0f, Alpha(plain), 4);
 		Assert.InRange(Alpha(tinted, "_Tint"), 0f, 0.2f);
+		Host.Touch(GameObject.Find("Fader"), "OnTriggerEnter", fly);
+		Run(0.3f);
+		Assert.Equal(0f, Alpha(plain), 4);
 	}
 
 	[Fact]

@@ -116,12 +116,12 @@ public class LevelTests : SceneTest
 		web.AddComponent<MakeSpiderWeb>();
 		Play();
 		Host.Frame();
-		Assert.Equal(8 * 5 + 1, web.transform.childCount);
-		Transform[] points = new Transform[41];
-		for (int i = 0; i < 41; i++) points[i] = web.transform.GetChild(i);
-		Assert.Equal("point_8", points[0].name);
-		Assert.Equal(8.5f, points[0].position.magnitude, 3);
-		Assert.Equal(7f, points[8].position.magnitude, 3);
+		Assert.Equal(8 * 6 + 1, web.transform.childCount);
+		Transform[] points = new Transform[49];
+		for (int i = 0; i < 49; i++) points[i] = web.transform.GetChild(i);
+		Assert.Equal("point_0", points[0].name);
+		Assert.Equal(10f, points[0].position.magnitude, 3);
+		Assert.Equal(8.5f, points[8].position.magnitude, 3);
 		for (int i = 0; i < points.Length - 1; i++)
 		{
 			Assert.True(points[i].rigidbody.isKinematic && !points[i].rigidbody.useGravity);
@@ -173,6 +173,7 @@ public class LevelTests : SceneTest
 		for (int i = 0; i < 3; i++)
 		{
 			Run(1.1f);
+			Assert.False(Source(web.audioBreakFree).isPlaying);
 			bone.transform.localPosition = new Vector3(pulls[i], 0, 0);
 			Run(0.1f);
 		}

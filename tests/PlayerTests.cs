@@ -92,6 +92,11 @@ public class PlayerTests : SceneTest
 		Run(0.02f);
 		// The right wall is 1.6 away and the left 8.4: factor 0.9 - (0.84 - 0.8) / 0.2 = 0.7.
 		Assert.Equal(-4f + 4f * 0.02f * 0.7f, camera.position.x, 4);
+		// Back in the middle of the corridor it follows at full speed again.
+		fly.transform.position = new Vector3(-3.4f, 0, 0);
+		float before = camera.position.x;
+		Run(0.02f);
+		Assert.Equal(before + (-3.4f - before) * 0.02f, camera.position.x, 4);
 	}
 
 	[Fact]
