@@ -118,7 +118,7 @@ public class AssetManager : MonoBehaviour
     private GameObject LocalGetNpc(string name)
     {
         npcs.RemoveAll(go => go == null);
-        GameObject result = npcs.Find(objName => objName.name == name);
+        GameObject result = npcs.Find(go => go.name == name);
 
         if (result == null)
         {
@@ -135,11 +135,11 @@ public class AssetManager : MonoBehaviour
     /// <see langword="null"/> if an erroneous ID is specified, or if no 
     /// object exist by that ID.
     /// </summary>
-    /// <param name="name">ID of Non Playable Character</param>
+    /// <param name="id">ID of Non Playable Character</param>
     /// <returns>game object of NPC</returns>
-    public static GameObject GetNpc(int name)
+    public static GameObject GetNpc(int id)
     {
-        return getInstance.LocalGetNpc(name);
+        return getInstance.LocalGetNpc(id);
     }
 
     private GameObject LocalGetNpc(int id)
@@ -182,7 +182,7 @@ public class AssetManager : MonoBehaviour
                 misc.RemoveAt(i);
             }
         }
-        GameObject result = misc.Find(objName => objName.name == name);
+        GameObject result = misc.Find(go => go.name == name);
 
 
         if (result == null)
@@ -200,11 +200,11 @@ public class AssetManager : MonoBehaviour
     /// <see langword="null"/> if an erroneous ID is specified, or if no 
     /// object exist by that ID.
     /// </summary>
-    /// <param name="name">ID of Misc object</param>
+    /// <param name="id">ID of Misc object</param>
     /// <returns>game object of Misc object</returns>
-    public static GameObject GetMisc(int name)
+    public static GameObject GetMisc(int id)
     {
-        return getInstance.LocalGetMisc(name);
+        return getInstance.LocalGetMisc(id);
     }
 
     private GameObject LocalGetMisc(int id)
