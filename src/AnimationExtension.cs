@@ -13,7 +13,7 @@ public static class AnimationExtension
     public static void PlayAndResumeOld (this Animation anim, string animationName, PlayMode playMode=PlayMode.StopSameLayer)
     {
         
-        UnityEngine.AnimationClip clip = anim [animationName].clip;
+        AnimationClip clip = anim [animationName].clip;
         float length = clip.length;
         
         List<AnimationWeight> animsWithNonZeroWeights = new List<AnimationWeight> ();

@@ -41,7 +41,7 @@ public class AssetManager : MonoBehaviour
                 if (!Exist)
                 {
                     GameObject stageObject = new GameObject();
-                    instance = (AssetManager)stageObject.AddComponent<AssetManager>();
+                    instance = stageObject.AddComponent<AssetManager>();
                     stageObject.name = "AssetManagerSingleton";
                     Debug.LogWarning("Instantiated the \"AssetManager\" on an empty stage object.");
                 }

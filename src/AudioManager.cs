@@ -38,7 +38,7 @@ public class AudioManager : MonoBehaviour
                 if (instance == null)
                 {
                     GameObject stageObject = new GameObject();
-                    instance = (AudioManager)stageObject.AddComponent<AudioManager>();
+                    instance = stageObject.AddComponent<AudioManager>();
                     stageObject.name = "AudioManagerSingleton";
                     Debug.LogWarning("Instantiated the \"AudioManager\" on an empty stage object.");
                 }

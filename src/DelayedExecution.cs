@@ -22,7 +22,7 @@ public class DelayedExecution : MonoBehaviour
                 if (instance == null)
                 {
                     GameObject stageObject = new GameObject();
-                    instance = (DelayedExecution)stageObject.AddComponent<DelayedExecution>();
+                    instance = stageObject.AddComponent<DelayedExecution>();
                     stageObject.name = "DelayedExecutionSingleton";
                 }
             }

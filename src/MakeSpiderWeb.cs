@@ -138,13 +138,13 @@ public class MakeSpiderWeb : MonoBehaviour
             points[i].AddComponent<Rigidbody>();
             points[i].rigidbody.useGravity = false;
             points[i].rigidbody.isKinematic = true;
-            SphereCollider sC = points[i].AddComponent<SphereCollider>() as SphereCollider;
+            SphereCollider sC = points[i].AddComponent<SphereCollider>();
             sC.radius = 0.5f;
             sC.center = new Vector3(0f, 0f, 0f);
 
             points[i].rigidbody.collider.isTrigger = true;
 
-            HingeJoint hJ = points[i].AddComponent<HingeJoint>() as HingeJoint;
+            HingeJoint hJ = points[i].AddComponent<HingeJoint>();
             hJ.connectedBody = points[i+1].rigidbody;
             
         }
