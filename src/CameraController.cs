@@ -137,8 +137,7 @@ public class CameraController : MonoBehaviour
     /// </summary>
     public void CameraShake(Vector3 amount, float time, float delay = 0)
     {
-        amount = amount * 0.5f;
-        shakeAmount = amount;
+        shakeAmount = amount * 0.5f;
         shakeTime = 0;
         totalShakeTime = time;
         StartCoroutine(DelayedCameraShake(delay));

@@ -29,7 +29,7 @@ public class LeafScript : MonoBehaviour {
     }
     
     void AnimateLeaf () {
-        rigidbody.AddForce (new Vector3 (Mathf.Sin (Time.time) * forceMultiplier.x, 1 * fallingResistance * Random.Range (1f, 2f) * forceMultiplier.y, forceMultiplier.z));
+        rigidbody.AddForce (new Vector3 (Mathf.Sin (Time.time) * forceMultiplier.x, fallingResistance * Random.Range (1f, 2f) * forceMultiplier.y, forceMultiplier.z));
         rigidbody.AddTorque (new Vector3 (Random.Range (-torqueMultiplier.x, torqueMultiplier.x), Random.Range (-torqueMultiplier.y, torqueMultiplier.y), Random.Range (-torqueMultiplier.z, torqueMultiplier.z)));
     }
     

@@ -44,7 +44,7 @@ public class MakeSpiderWeb : MonoBehaviour
         points = new List<GameObject>();
         path = new Vector3[totWebPoints];
         Vector3 center = transform.position;  // center of circle
-        Vector3 circle = new Vector3(0f,0f,0f);
+        Vector3 circle = Vector3.zero;
 
         int count = 0;
 
@@ -101,9 +101,9 @@ public class MakeSpiderWeb : MonoBehaviour
                 if (i < points.Count - 1 - webCirclePoints)
                 {
                     lineRender.SetVertexCount(3);
-                    Debug.DrawLine(points[i].transform.position, points[i + 1 + (webCirclePoints - 1)].transform.position, Color.red);
+                    Debug.DrawLine(points[i].transform.position, points[i + webCirclePoints].transform.position, Color.red);
 
-                    lineRender.SetPosition(2, points[i + 1 + (webCirclePoints - 1)].transform.position);
+                    lineRender.SetPosition(2, points[i + webCirclePoints].transform.position);
                 }
 
         }
@@ -140,7 +140,7 @@ public class MakeSpiderWeb : MonoBehaviour
             points[i].rigidbody.isKinematic = true;
             SphereCollider sC = points[i].AddComponent<SphereCollider>();
             sC.radius = 0.5f;
-            sC.center = new Vector3(0f, 0f, 0f);
+            sC.center = Vector3.zero;
 
             points[i].rigidbody.collider.isTrigger = true;
 
