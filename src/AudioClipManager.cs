@@ -235,10 +235,10 @@ public class AudioClipManager : MonoBehaviour {
 			{
 				var tempTypeName = subDir.Substring(subDir.LastIndexOf(directorySeparator)+1);
 
-				AudioGroupType newList = new AudioGroupType(tempTypeName);
-				masterGroup.Add(newList);
+				AudioGroupType newType = new AudioGroupType(tempTypeName);
+				masterGroup.Add(newType);
 				
-				GroupDirectory(subDir, newList);
+				GroupDirectory(subDir, newType);
 			}
 		}
 		catch(DirectoryNotFoundException)
@@ -247,9 +247,9 @@ public class AudioClipManager : MonoBehaviour {
 		}
 	}
 
-	private void GroupDirectory(string path, AudioGroupType audioType)
+	private void GroupDirectory(string path, AudioGroupType groupType)
 	{
-		audioType.Clear();
+		groupType.Clear();
 		try
 		{
 			string[] directories = Directory.GetDirectories(path);
@@ -257,10 +257,10 @@ public class AudioClipManager : MonoBehaviour {
 			{
 				var tempGroupName = subDir.Substring(subDir.LastIndexOf(directorySeparator)+1);
 
-				AudioClipGroup newList = new AudioClipGroup(tempGroupName);
-				audioType.Add(newList); // Add the audio group to the given type.
+				AudioClipGroup newGroup = new AudioClipGroup(tempGroupName);
+				groupType.Add(newGroup); // Add the audio group to the given type.
 				
-				AudioClipFiles(subDir, newList);
+				AudioClipFiles(subDir, newGroup);
 			}
 		}
 		catch(DirectoryNotFoundException)
@@ -274,12 +274,12 @@ public class AudioClipManager : MonoBehaviour {
 		audioGroup.Clear();
 		try
 		{
-			string[] fileInfo = Directory.GetFiles(path);
-			var audioFiles = fileInfo.Where(clip => !clip.Contains(".meta"));
-			foreach(string clip in audioFiles)
+			string[] files = Directory.GetFiles(path);
+			var audioFiles = files.Where(file => !file.Contains(".meta"));
+			foreach(string file in audioFiles)
 			{
 				// Get the AudioClip at the location given.	
-				AudioClip newClip = (AudioClip)Resources.LoadAssetAtPath(clip.Substring(clip.LastIndexOf("/Assets/")+1), typeof(AudioClip));
+				AudioClip newClip = (AudioClip)Resources.LoadAssetAtPath(file.Substring(file.LastIndexOf("/Assets/")+1), typeof(AudioClip));
 
 				if(newClip != null)
 				{
@@ -288,7 +288,7 @@ public class AudioClipManager : MonoBehaviour {
 				}
 				else
 				{
-					Debug.LogWarning("AudioClip was not found at "+clip);
+					Debug.LogWarning("AudioClip was not found at "+file);
 				}
 			}
 		}
