@@ -25,7 +25,7 @@ public class CameraController : MonoBehaviour
     float shakeTime;
     float totalShakeTime;
     Vector3 shakeAmount = Vector3.zero;
-    AnimationCurve rollof;
+    AnimationCurve rolloff;
 
 
     float factor = 1.0f;
@@ -120,8 +120,8 @@ public class CameraController : MonoBehaviour
                 float shakeValueZ = Random.Range(-shakeAmount.z, shakeAmount.z);
                 Vector3 shakeOffset = new Vector3(shakeValueX, shakeValueY, shakeValueZ);
 
-                float _factor = (rollof != null) ? rollof.Evaluate(shakeTime * 0.1f) : 1.0f;
-                transform.localPosition += shakeOffset * _factor;
+                float rolloffFactor = (rolloff != null) ? rolloff.Evaluate(shakeTime * 0.1f) : 1.0f;
+                transform.localPosition += shakeOffset * rolloffFactor;
 
 
             }
