@@ -48,7 +48,7 @@ public class MovementSounds : MonoBehaviour {
 
 	IEnumerator CoroutineFadeControl() 
     {
-		float timeChange = 0.01f;
+		float volumeChange = 0.01f;
 		bool isChanging = false;
 		while(true)
 		{	
@@ -65,13 +65,13 @@ public class MovementSounds : MonoBehaviour {
 						{
 							if(source.ActiveVolume - 0.2f > desiredVolume) 
 							{
-								timeChange = fastVolumeChange;
+								volumeChange = fastVolumeChange;
 							} 
 							else 
 							{
-								timeChange = slowVolumeChange;
+								volumeChange = slowVolumeChange;
 							}
-							source.ActiveVolume -= timeChange;
+							source.ActiveVolume -= volumeChange;
 							source.source.Volume(source.audioType, source.ActiveVolume);
 						} 
 						else if(source.ActiveVolume < desiredVolume)
@@ -80,13 +80,13 @@ public class MovementSounds : MonoBehaviour {
 
 							if(source.ActiveVolume + 0.2f < desiredVolume) 
 							{
-								timeChange = fastVolumeChange;
+								volumeChange = fastVolumeChange;
 							} 
 							else 
 							{
-								timeChange = slowVolumeChange;
+								volumeChange = slowVolumeChange;
 							}
-							source.ActiveVolume += timeChange;
+							source.ActiveVolume += volumeChange;
 							source.source.Volume(source.audioType, source.ActiveVolume);
 						}
 					}

@@ -31,7 +31,7 @@ public class ObjectAudioSource
 
 	public IEnumerator CoroutineFadeControl() 
     {
-		float timeChange = 0.01f;
+		float volumeChange = 0.01f;
 		while(true)
 		{	
 			float modDesiredVolume = AudioManager.GetVolume(AudioType.Effect, desiredVolume); 
@@ -42,25 +42,25 @@ public class ObjectAudioSource
 				{
 					if(source.volume - 0.2f > modDesiredVolume) 
 					{
-						timeChange = fastVolumeChange;
+						volumeChange = fastVolumeChange;
 					} 
 					else 
 					{
-						timeChange = slowVolumeChange;
+						volumeChange = slowVolumeChange;
 					}
-					source.volume -= timeChange;
+					source.volume -= volumeChange;
 				} 
 				else if(source.volume < modDesiredVolume)
 				{
 					if(source.volume + 0.2f < modDesiredVolume) 
 					{
-						timeChange = fastVolumeChange;
+						volumeChange = fastVolumeChange;
 					} 
 					else 
 					{
-						timeChange = slowVolumeChange;
+						volumeChange = slowVolumeChange;
 					}
-					source.volume += timeChange;
+					source.volume += volumeChange;
 				}
 			}
 			yield return null;
