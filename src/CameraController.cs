@@ -27,9 +27,6 @@ public class CameraController : MonoBehaviour
     Vector3 shakeAmount = Vector3.zero;
     AnimationCurve rolloff;
 
-
-    float factor = 1.0f;
-
     #region Monobehaviour Methods
 
     /// <summary>
@@ -61,7 +58,7 @@ public class CameraController : MonoBehaviour
         Physics.Raycast(target.position, Vector3.right, out RightHit, 1000, 1 << 13);
 
         float length = LeftHit.distance + RightHit.distance;
-        factor = 1.0f;
+        float factor = 1.0f;
 
         if (RightHit.distance / length > horizontalDeadZone)
         {
